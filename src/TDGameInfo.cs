@@ -146,6 +146,7 @@ public class TDGameInfo : MonoBehaviour
 			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("Try again ?"))
 			{
+				Time.timeScale = 1.0f;
 				Application.LoadLevel("TD");
 			}
 			GUILayout.EndHorizontal();
@@ -202,8 +203,7 @@ public class TDGameInfo : MonoBehaviour
 		if (mf_Life <= 0)
 		{
 			mb_PlayerIsDead = true;
-			// Freezing time stops timers and movement; reloading the scene does not reset the time
-			// scale.
+			// Freezing time stops timers and movement; "Try again ?" sets the time scale back.
 			Time.timeScale = 0.0f;
 		}
 	}

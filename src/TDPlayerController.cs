@@ -58,9 +58,9 @@ public class TDPlayerController : MonoBehaviour
 			Gizmos.DrawLine (transform.position, lr_Hit.point);
 			if (lr_Hit.transform.name == "Wall")
 			{
-				// Only cells whose rounded x and z are both even qualify, assuming the coordinates
-				// are non-negative; at (4, 6) a slot is drawn, at (3, 6) none.
-				if (Mathf.Round(lr_Hit.point.x) % 2 + Mathf.Round(lr_Hit.point.z) % 2 == 0)
+				// Only cells whose rounded x and z are both even qualify; at (4, 6) a slot is drawn,
+				// at (3, 6) none.
+				if (Mathf.Round(lr_Hit.point.x) % 2 == 0 && Mathf.Round(lr_Hit.point.z) % 2 == 0)
 				{
 					Gizmos.DrawCube(new Vector3(Mathf.Round(lr_Hit.point.x), 3.5f, Mathf.Round(lr_Hit.point.z)), Vector3.one);
 				}
@@ -85,7 +85,7 @@ public class TDPlayerController : MonoBehaviour
 			// Only the upward-facing top of a wall accepts a tower, not its sides.
 			if (lr_Hit.transform.name == "Wall" && lr_Hit.normal == Vector3.up)
 			{
-				if (Mathf.Round(lr_Hit.point.x) % 2 + Mathf.Round(lr_Hit.point.z) % 2 == 0)
+				if (Mathf.Round(lr_Hit.point.x) % 2 == 0 && Mathf.Round(lr_Hit.point.z) % 2 == 0)
 				{
 					Vector3 lv_Pos = new Vector3(Mathf.Round(lr_Hit.point.x), 3.5f, Mathf.Round(lr_Hit.point.z));
 
@@ -130,7 +130,7 @@ public class TDPlayerController : MonoBehaviour
 				Vector3 lv_Pos = new Vector3(Mathf.Round(lr_Hit.point.x), 3.5f, Mathf.Round(lr_Hit.point.z));
 				if (lr_Hit.transform.name == "Wall" && !mv_TowerDictionary.ContainsKey(lv_Pos))
 				{
-					if (Mathf.Round(lr_Hit.point.x) % 2 + Mathf.Round(lr_Hit.point.z) % 2 == 0)
+					if (Mathf.Round(lr_Hit.point.x) % 2 == 0 && Mathf.Round(lr_Hit.point.z) % 2 == 0)
 					{
 						GUI.Label(new Rect(Input.mousePosition.x - 10, Screen.height - Input.mousePosition.y - 50, 100, 45), "Create tower", GUI.skin.box);
 						GUI.Label(new Rect(Input.mousePosition.x + 15, Screen.height - Input.mousePosition.y - 30, 100, 25), "Cost 100");
