@@ -1,7 +1,6 @@
 // Stand-in for the game engine (UnityEngine 4.x): GUI, Gizmos and textures. Nothing is drawn: each
 // frame records as text what it was asked to draw (Engine.Drawn), so that the host can print it.
 using System;
-using System.Buffers.Binary;
 using System.IO;
 
 namespace UnityEngine
@@ -100,16 +99,12 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Nothing is rendered, so a texture keeps only its name.</summary>
 	public class Texture2D : Object
 	{
 		public Texture2D(int a_Width, int a_Height)
 		{
-			width = a_Width;
-			height = a_Height;
 		}
-
-		public int width { get; private set; }
-		public int height { get; private set; }
 	}
 
 	public static class Resources
@@ -122,8 +117,7 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			byte[] lv_Png = File.ReadAllBytes(lv_Path);
-			return new Texture2D(BinaryPrimitives.ReadInt32BigEndian(lv_Png.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(lv_Png.AsSpan(20))) { name = a_Name };
+			return new Texture2D(0, 0) { name = a_Name };
 		}
 	}
 }
