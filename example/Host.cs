@@ -1,7 +1,9 @@
 // The host program, in the engine's place: it builds the levels "Menu" and "TD" (no scene files are
 // written), loads "Menu", then reads commands from standard input and prints what each last frame drew:
 //   move X Y    puts the cursor at screen pixel X,Y (origin at the bottom left) and runs a frame
-//   click X Y   moves there and presses the left button for one frame
+//   click X Y   moves there and presses and releases the left button in one frame
+//   press X Y   moves there and presses the left button, which stays held
+//   release X Y moves there and releases the left button
 //   wait S      runs S seconds of frames
 using System;
 using System.Globalization;
@@ -39,9 +41,11 @@ public static class Host
 		{
 			case "move": Engine.Move(lf_Numbers[0], lf_Numbers[1]); return true;
 			case "click": Engine.Click(lf_Numbers[0], lf_Numbers[1]); return true;
+			case "press": Engine.Press(lf_Numbers[0], lf_Numbers[1]); return true;
+			case "release": Engine.Release(lf_Numbers[0], lf_Numbers[1]); return true;
 			case "wait": Engine.Wait(lf_Numbers[0]); return true;
 		}
-		Console.WriteLine("unknown command: " + a_Words[0] + " (move X Y, click X Y, wait S)");
+		Console.WriteLine("unknown command: " + a_Words[0] + " (move X Y, click X Y, press X Y, release X Y, wait S)");
 		return false;
 	}
 

@@ -26,12 +26,12 @@ namespace UnityEngine
 		public static bool enabled = true;
 		public static GUISkin skin = new GUISkin();
 
-		/// <summary>True when this frame's click falls inside the rectangle (y runs downward) and GUI is enabled.</summary>
+		/// <summary>True when the button is released this frame inside the rectangle (y runs downward) and GUI is enabled.</summary>
 		public static bool Button(Rect a_Rect, string a_Text)
 		{
 			Engine.Draw("button \"" + a_Text + "\" " + a_Rect + (enabled ? "" : " disabled"));
 			Vector2 lv_Cursor = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-			return enabled && Input.GetMouseButtonDown(0) && a_Rect.Contains(lv_Cursor);
+			return enabled && Input.s_LeftUp && a_Rect.Contains(lv_Cursor);
 		}
 
 		public static void Label(Rect a_Rect, string a_Text)
@@ -63,11 +63,11 @@ namespace UnityEngine
 			Label(a_Text);
 		}
 
-		/// <summary>True on any click in this frame.</summary>
+		/// <summary>True when the button is released anywhere this frame.</summary>
 		public static bool Button(string a_Text)
 		{
 			Engine.Draw("button \"" + a_Text + "\"");
-			return Input.GetMouseButtonDown(0);
+			return Input.s_LeftUp;
 		}
 
 		public static void BeginArea(Rect a_Rect) { }
