@@ -235,8 +235,8 @@ public class TDPlayerController : MonoBehaviour
 				}
 			}
 		}
-		// Any later click closes the menu after a 0.1 second delay, giving a button click this
-		// frame time to act first.
+		// Any later click closes the menu 0.1 seconds after the button is released, giving a
+		// menu button, which acts on release, time to act first.
 		if (Input.GetMouseButtonDown(0) && mf_LastInterfaceClick < Time.time)
 		{
 			StartCoroutine(WaitAndExit(0.1f));
@@ -245,6 +245,10 @@ public class TDPlayerController : MonoBehaviour
 
 	IEnumerator WaitAndExit(float a_WaitingTime)
 	{
+		while (Input.GetMouseButton(0))
+		{
+			yield return null;
+		}
 		yield return new WaitForSeconds(a_WaitingTime);
 		if (mb_WantUpdate == true)
 		{

@@ -51,12 +51,12 @@ public class TowerIA : MonoBehaviour {
 
     void OnDrawGizmos () {
         if (this.m_TowerType != ETowerType.Splash) {
-            Gizmos.DrawWireSphere (mt_Transform.position, 10f);
+            Gizmos.DrawWireSphere (transform.position, 10f);
         } else {
             Gizmos.color = Color.red;
-            Gizmos.DrawWireSphere (mt_Transform.position, 5f);
+            Gizmos.DrawWireSphere (transform.position, 5f);
             Gizmos.color = Color.green;
-            Gizmos.DrawWireSphere (mt_Transform.position, 15f);
+            Gizmos.DrawWireSphere (transform.position, 15f);
 
         }
     }
@@ -138,19 +138,21 @@ public class TowerIA : MonoBehaviour {
     /// </summary>
     private void SearchTarget () {
         List<Transform> _mobList = this.mt_GameInfo.GetAllMob();
-        float _targetDist = 10;
+        float _targetDist = GetTowerType() == ETowerType.Splash ? 15 : 10;
 
         foreach (Transform _current in _mobList) {
             float _currentDist = Vector3.Distance(this.mt_Transform.position, _current.position);
-            // _targetDist starts at 10, so only mobs under 10 units count, and since mf_MaxRange
-            // is 100 that 10 is the real limit. Each closer hit lowers the bar, leaving the
-            // nearest eligible mob.
+            // _targetDist starts at the tower's range, 15 for a splash tower and else 10, and since
+            // mf_MaxRange is 100 that range is the real limit. Each closer hit lowers the bar,
+            // leaving the nearest eligible mob; a splash tower skips mobs within 5 units.
             if (_currentDist < _targetDist && _currentDist < this.mf_MaxRange) {
                 if (GetTowerType() == ETowerType.Burning
                     && _current.GetComponent<MobIA>().CheckStatut("Burning")) {
                     continue;
                 } else if (GetTowerType() == ETowerType.Slowing
                     && _current.GetComponent<MobIA>().CheckStatut("Slowing")) {
+                    continue;
+                } else if (GetTowerType() == ETowerType.Splash && _currentDist <= 5) {
                     continue;
                 }
                 _targetDist = _currentDist;

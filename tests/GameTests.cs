@@ -147,9 +147,11 @@ public class GameTests
 	{
 		Place(4, -4);
 		Engine.Click(440, 260);
-		Engine.Frame();
+		Engine.Wait(0.2f);
 		Assert.Equal(new[] { "Burning tower \\n(100)", "Slowing Tower \\n(100)", "Level up \\n(100)", "Sell \\n(+25)" }, Buttons());
-		Engine.Click(360, 300);
+		Engine.Press(360, 300);
+		Engine.Wait(0.3f);
+		Engine.Release(360, 300);
 		Engine.Wait(0.2f);
 		TowerIA lt_Tower = Assert.Single(All<TowerIA>());
 		Assert.Equal(new[] { 2, 300f }, new[] { lt_Tower.GetLevel(), float.Parse(Hud("Gold")) });
@@ -245,23 +247,27 @@ public class GameTests
 	}
 
 	[Fact]
-	public void SplashTowerFiresPitchedAtMobsFartherThanFive()
+	public void SplashTowerFiresPitchedAtMobsBetweenFiveAndFifteen()
 	{
 		Transform lt_Prefab = GameObject.Find("GameInfo").GetComponent<TDPlayerController>().mt_SplashTowerTransform;
 		Transform lt_Tower = (Transform)UnityEngine.Object.Instantiate(lt_Prefab, new Vector3(2, 3.5f, -14), Quaternion.identity);
 		HashSet<Ammo> lv_Shots = new HashSet<Ammo>();
 		List<float> lv_Distances = new List<float>();
+		List<float> lv_Nearest = new List<float>();
 		Until(() =>
 		{
 			foreach (Ammo la_Shot in All<Ammo>().Where(lv_Shots.Add))
 			{
 				lv_Distances.Add(la_Shot.rigidbody.velocity.magnitude / 10);
+				lv_Nearest.Add(All<MobIA>().Min(lm_Mob => Vector3.Distance(lm_Mob.transform.position, lt_Tower.position)));
 				Assert.Equal(-60, lt_Tower.FindChild("Socle").eulerAngles.x);
 			}
 			return false;
 		}, 25);
 		Assert.True(lv_Distances.Count >= 3);
 		Assert.All(lv_Distances, lf_Distance => Assert.InRange(lf_Distance, 5, 15));
+		Assert.True(lv_Distances[0] > 10);
+		Assert.Contains(lv_Nearest, lf_Distance => lf_Distance < 5);
 	}
 
 	[Fact]
