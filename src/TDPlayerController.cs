@@ -235,7 +235,7 @@ public class TDPlayerController : MonoBehaviour
 				}
 			}
 		}
-		// Any later click closes the menu 0.1 seconds after the button is released, giving a
+		// Any later click closes the menu 0.1 seconds after the mouse button is released, giving a
 		// menu button, which acts on release, time to act first.
 		if (Input.GetMouseButtonDown(0) && mf_LastInterfaceClick < Time.time)
 		{
