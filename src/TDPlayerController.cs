@@ -177,11 +177,11 @@ public class TDPlayerController : MonoBehaviour
 					// The old entry is removed before the replacement is added, because Add throws
 					// on a key that already exists.
 					mv_TowerDictionary.Remove(mv_UpdatingTowerPos);
-					Transform la_Tower1 = Instantiate(mt_BurningTowerTransform, mv_UpdatingTowerPos, Quaternion.identity) as Transform;
-					mv_TowerDictionary.Add(mv_UpdatingTowerPos, la_Tower1);
+					Transform la_NewTower = Instantiate(mt_BurningTowerTransform, mv_UpdatingTowerPos, Quaternion.identity) as Transform;
+					mv_TowerDictionary.Add(mv_UpdatingTowerPos, la_NewTower);
 					// The new tower takes on the old tower's level through LevelUp.
-					la_Tower1.GetComponent<TowerIA>().LevelUp(lf_TowerLevel);
-					la_Tower1.GetComponent<TowerIA>().SetTowerType(ETowerType.Burning);
+					la_NewTower.GetComponent<TowerIA>().LevelUp(lf_TowerLevel);
+					la_NewTower.GetComponent<TowerIA>().SetTowerType(ETowerType.Burning);
 					// Cost is based on the level before the upgrade.
 					GameInfo.UpdateGold(-100 * lf_TowerLevel);
 					mb_WantUpdate = false;
@@ -191,10 +191,10 @@ public class TDPlayerController : MonoBehaviour
 				{
 					Destroy(mt_UpdatingTransform.gameObject);
 					mv_TowerDictionary.Remove(mv_UpdatingTowerPos);
-					Transform la_Tower1 = Instantiate(mt_SlowingTowerTransform, mv_UpdatingTowerPos, Quaternion.identity) as Transform;
-					mv_TowerDictionary.Add(mv_UpdatingTowerPos, la_Tower1);
-					la_Tower1.GetComponent<TowerIA>().LevelUp(lf_TowerLevel);
-					la_Tower1.GetComponent<TowerIA>().SetTowerType(ETowerType.Slowing);
+					Transform la_NewTower = Instantiate(mt_SlowingTowerTransform, mv_UpdatingTowerPos, Quaternion.identity) as Transform;
+					mv_TowerDictionary.Add(mv_UpdatingTowerPos, la_NewTower);
+					la_NewTower.GetComponent<TowerIA>().LevelUp(lf_TowerLevel);
+					la_NewTower.GetComponent<TowerIA>().SetTowerType(ETowerType.Slowing);
 					GameInfo.UpdateGold(-100 * lf_TowerLevel);
 					mb_WantUpdate = false;
 				}
