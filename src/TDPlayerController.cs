@@ -166,7 +166,7 @@ public class TDPlayerController : MonoBehaviour
 			float lf_TowerLevel = la_Tower.GetLevel();
 
 			//Upgrade must be executed
-			GUI.enabled = CanUpgrade(lf_TowerLevel) ? true : false;
+			GUI.enabled = CanUpgrade(lf_TowerLevel);
 
 			if (la_Tower.GetTowerType() == ETowerType.Normal)
 			{
